@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.UI;
+using NUnit.Framework;
+
+namespace PelroDor.Utility
+{
+    public class HideOnStart : MonoBehaviour
+    {
+        void Start()
+        {
+            // Start runs only once, so re-showing the object won't hide it again.
+            gameObject.SetActive(false);
+        }
+        void Update()
+        { }
+    }
+}
