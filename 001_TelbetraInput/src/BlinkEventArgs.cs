@@ -1,0 +1,11 @@
+using System;
+
+namespace Telbetra.Input
+{
+    /// <summary>
+    /// Raised when a gaze device sees the person blink.
+    /// </summary>
+    public class BlinkEventArgs : EventArgs
+    {
+    }
+}
