@@ -115,6 +115,18 @@ namespace UnityEngine
             return PlayerLoop.Objects.FirstOrDefault(go => go.activeInHierarchy && go.tag == tag);
         }
 
+        /// <summary>
+        /// The active object at a path of names from a root object, such as "Root/Child".
+        /// </summary>
+        public static GameObject Find(string name)
+        {
+            string[] names = name.Split('/');
+            Transform found = PlayerLoop.RootObjects.FirstOrDefault(go => go.name == names[0] && go.activeInHierarchy)?.transform;
+            foreach (string childName in names.Skip(1))
+                found = found?.children.FirstOrDefault(t => t.name == childName && t.gameObject.activeInHierarchy);
+            return found?.gameObject;
+        }
+
         public T AddComponent<T>() where T : Component
         {
             return (T)AddComponent(typeof(T));

@@ -34,6 +34,8 @@ namespace UnityEngine
 
         internal static float RealTime => (float)clock.Elapsed.TotalSeconds;
 
+        public static IEnumerable<GameObject> RootObjects => Objects.Where(go => go.transform.parent == null).ToList();
+
         /// <summary>
         /// Runs frames until Application.Quit, paced by Application.targetFrameRate.
         /// </summary>

@@ -16,7 +16,7 @@ namespace PelroDor.Feedback {
     /// Feedback form with two fields; FieldNavigator lets the keyboard move from title to
     /// description and back.
     /// </summary>
-    public class FeedbackViewController : ViewController, FieldNavigator {
+    public class FeedbackViewController : ModalViewController, FieldNavigator {
 
         public FieldView TitleField;
         public FieldView DescriptionField;

@@ -7,7 +7,7 @@ using PelroDor.Services;
 using PelroDor.UI;
 using UnityEngine;
 using Object = UnityEngine.Object;
-using Telbetra.Input;
+using GazePointer = Telbetra.Input.GazePointer;
 using PelroDor.REST.Responses;
 
 namespace PelroDor.Library {
@@ -16,7 +16,7 @@ namespace PelroDor.Library {
     /// Library screen: fills the app tiles from local and remote listings and swaps signed-in and
     /// signed-out panels.
     /// </summary>
-    public class LibraryViewController : ViewController {
+    public class LibraryViewController : ModalViewController {
 
         public MainInterfaceViewController MainInterface;
         public GameObject SignedOutUI;

@@ -4,7 +4,7 @@ using System.Collections;
 using NUnit.Framework;
 using UnityEngine;
 using Microsoft.Win32;
-using PelroDor.PelroDor.Installation;
+using PelroDor.Installation;
 using UnityEngine.TestTools;
 
 namespace PelroDor.UnitTests

@@ -5,7 +5,7 @@ using System.Xml;
 using System.Xml.Serialization;
 using UnityEngine;
 
-namespace PelroDor.PelroDor.Settings
+namespace PelroDor.Settings
 {
     public class Configuration
     {

@@ -9,7 +9,7 @@ using PelroDor.Services.RESTService;
 using PelroDor.Versioning;
 using UnityEngine;
 
-namespace PelroDor.PelroDor.Update
+namespace PelroDor.Update
 {
     public class Updater : MonoBehaviour
     {

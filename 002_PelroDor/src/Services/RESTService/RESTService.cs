@@ -107,9 +107,4 @@ namespace PelroDor.Services.RESTService {
             _requestsInProgress[request.APIName].Remove(request.HTTPRequestType);
         }
     }
-
-    public enum HTTPRequestType {
-        GET,
-        POST
-    }
 }

@@ -10,7 +10,7 @@ using UnityEngine;
 
 namespace PelroDor.UI.ViewControllers
 {
-    public class StoreViewController : ViewController
+    public class StoreViewController : ModalViewController
     {
         protected override void Start()
         {
