@@ -197,28 +197,32 @@ namespace UnityEngine
             destroyQueue.Add(obj);
         }
 
+        /// <summary>
+        /// Every component hears OnDestroy before any of them is gone.
+        /// </summary>
         private static void DestroyNow(Object obj)
         {
             if (obj == null)
                 return;
-            if (obj is GameObject go)
+            GameObject go = obj as GameObject;
+            List<Component> components = go != null
+                ? go.transform.Descendants(true).SelectMany(child => child.components).ToList()
+                : new List<Component> { (Component)obj };
+            foreach (Component c in components.Where(awoken.Contains))
+                Send(c, "OnDestroy");
+            foreach (Component c in components)
             {
-                foreach (GameObject child in go.transform.Descendants(true).ToList())
-                {
-                    foreach (Component c in child.components.ToList())
-                        DestroyNow(c);
-                    child.destroyed = true;
-                    Objects.Remove(child);
-                }
-                go.transform.SetParent(null);
-            }
-            else if (obj is Component c)
-            {
-                if (awoken.Contains(c))
-                    Send(c, "OnDestroy");
                 c.destroyed = true;
                 c.gameObject.components.Remove(c);
             }
+            if (go == null)
+                return;
+            foreach (Transform child in components.OfType<Transform>())
+            {
+                child.gameObject.destroyed = true;
+                Objects.Remove(child.gameObject);
+            }
+            go.transform.SetParent(null);
         }
     }
 

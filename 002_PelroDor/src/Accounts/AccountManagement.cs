@@ -43,7 +43,7 @@ namespace PelroDor.Accounts
 
         protected void Update()
         {
-            
+            UpdateTokenRefresh();
         }
 
         private void UpdateTokenRefresh()

@@ -47,7 +47,8 @@ namespace PelroDor.Accounts
                 return new User();
             }
             var settings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null };
-            using (XmlReader reader = XmlReader.Create(File.OpenText(path), settings))
+            using (TextReader text = File.OpenText(path))
+            using (XmlReader reader = XmlReader.Create(text, settings))
             {
                 return (User)serializer.Deserialize(reader);
             }

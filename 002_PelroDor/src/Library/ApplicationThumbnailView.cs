@@ -177,14 +177,14 @@ namespace PelroDor.Library {
         }
 
         /// <summary>
-        /// Reinstall only proceeds from the options state, so a failed launch from Enabled reaches
-        /// ReInstallButton_Pressed and returns there.
+        /// A confirmed reinstall after a failed launch downloads the app again, as the tile's own
+        /// install does.
         /// </summary>
         void ConfirmReinstallApp(bool isReinstall) {
             if (!isReinstall)
                 return;
 
-            ReInstallButton_Pressed();
+            InstallUpdate();
         }
 
         /// <summary>

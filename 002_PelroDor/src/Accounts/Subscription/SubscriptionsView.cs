@@ -19,9 +19,8 @@ namespace PelroDor.Accounts.Subscription
         {
             foreach (SubscriptionView sv in subscriptionViews)
             {
-                // Copies the handlers Unsubscribe holds at Start. Handlers added later are not
-                // reached from the slots.
-                sv.Unsubscribe += Unsubscribe;
+                // Raises Unsubscribe as it is when a slot asks, so handlers added later hear it too.
+                sv.Unsubscribe += subscription => Unsubscribe?.Invoke(subscription);
             }
         }
 

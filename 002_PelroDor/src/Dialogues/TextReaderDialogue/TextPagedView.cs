@@ -46,12 +46,12 @@ namespace PelroDor.Dialogues.TextReaderDialogue {
         }
 
         /// <summary>
-        /// GetKey repeats every frame while held, so holding an arrow flips one page per frame.
+        /// One page per press of an arrow key, however long it is held.
         /// </summary>
         private void Update() {
-            if (Input.GetKey(KeyCode.LeftArrow))
+            if (Input.GetKeyDown(KeyCode.LeftArrow))
                 PreviousPage();
-            else if (Input.GetKey(KeyCode.RightArrow))
+            else if (Input.GetKeyDown(KeyCode.RightArrow))
                 NextPage();
         }
 
@@ -91,13 +91,13 @@ namespace PelroDor.Dialogues.TextReaderDialogue {
         }
 
         private void UpdateTextView() {
+            pageNumber = 0;
             GeneratePages();
             UpdateVisiblePage();
         }
 
         /// <summary>
-        /// Needs pageNumber to be a valid index; pageNumber is not reset when pages are
-        /// regenerated, so shorter text can leave it past the end.
+        /// Needs pageNumber to be a valid index; new text starts again at the first page.
         /// </summary>
         private void UpdateVisiblePage() {
             textView.text = pages[pageNumber];

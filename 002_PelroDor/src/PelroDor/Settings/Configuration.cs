@@ -20,9 +20,9 @@ namespace PelroDor.Settings
             configuration = new Dictionary<string, ConfigurationItem>();
 
             LoadConfiguration();
-            // This runs after loading, so it overwrites any saved indicator_delay with 1 and
-            // writes the file again on every construction.
-            SetConfigurationItem("indicator_delay", 1f);    //Applies default local storage settings.
+            // The default applies only when no indicator_delay was saved.
+            if (!configuration.ContainsKey("indicator_delay"))
+                SetConfigurationItem("indicator_delay", 1f);    //Applies default local storage settings.
         }
 
         /// <summary>
