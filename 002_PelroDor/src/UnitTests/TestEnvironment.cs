@@ -11,7 +11,8 @@ namespace PelroDor.UnitTests
 {
     /// <summary>
     /// Hosts the backend stand-in for every test: the account TestAccount, signed up through it,
-    /// holds a licence for application 1, whose package is a small executable made here.
+    /// holds licences for application 1, whose package is a small executable made here, and for
+    /// application 2, whose package is missing.
     /// </summary>
     [SetUpFixture]
     public class TestEnvironment
@@ -27,12 +28,13 @@ namespace PelroDor.UnitTests
             string folder = NewFolder();
             Settings = new BackendSettings { DataFolder = Path.Combine(folder, "backend"), PackagesFolder = Path.Combine(folder, "packages") };
             Directory.CreateDirectory(Path.Combine(Settings.PackagesFolder, "1"));
-            File.WriteAllText(Path.Combine(Settings.PackagesFolder, "catalogue.json"), "[{\"id\":1,\"name\":\"TestApp\",\"version\":\"1.0.0\"}]");
+            File.WriteAllText(Path.Combine(Settings.PackagesFolder, "catalogue.json"), "[{\"id\":1,\"name\":\"TestApp\",\"version\":\"1.0.0\"},{\"id\":2,\"name\":\"MissingApp\",\"version\":\"1.0.0\"}]");
             SaveExecutable(Path.Combine(Settings.PackagesFolder, "1"), "TestApp");
             Backend = new BackendServer(Settings);
             Backend.Start();
             Post("SignUp", "{\"Email\":\"" + TestAccount + "\",\"Password\":\"" + TestPassword + "\"}");
             Backend.GrantLicence(TestAccount, 1);
+            Backend.GrantLicence(TestAccount, 2);
         }
 
         [OneTimeTearDown]
