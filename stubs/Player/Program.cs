@@ -16,6 +16,7 @@ namespace Player
             Environment.CurrentDirectory = Application.dataPath;
 
             MainScene.Build();
+            PlayerLoop.RunFrame();
             var console = new PlayerConsole();
             new Thread(() =>
             {
