@@ -77,10 +77,6 @@ namespace UnityEngine
             return new Vector3(v.x, v.y, 0);
         }
 
-        public override string ToString()
-        {
-            return string.Format("({0}, {1})", x, y);
-        }
     }
 
     public struct Vector3

@@ -17,7 +17,6 @@ namespace UnityEngine.Networking
         public Uri uri { get; set; }
         public DownloadHandlerBuffer downloadHandler { get; set; }
         public UploadHandlerRaw uploadHandler { get; set; }
-        public long responseCode { get; private set; }
 
         /// <summary>
         /// True only when no HTTP answer came back.
@@ -77,7 +76,6 @@ namespace UnityEngine.Networking
                 using (response)
                 using (var reader = new StreamReader(response.GetResponseStream()))
                 {
-                    responseCode = (long)response.StatusCode;
                     string text = reader.ReadToEnd();
                     if (downloadHandler != null)
                         downloadHandler.text = text;

@@ -128,7 +128,7 @@ namespace UnityEngine
         /// <summary>
         /// Sends a message with arguments to every component of every live object.
         /// </summary>
-        public static void Broadcast(string message, params object[] args)
+        internal static void Broadcast(string message, params object[] args)
         {
             foreach (Component c in LiveComponents().ToList())
                 Send(c, message, args);

@@ -48,11 +48,6 @@ namespace UnityEngine
             return JsonConvert.DeserializeObject(json, type, settings);
         }
 
-        public static T FromJson<T>(string json)
-        {
-            return (T)FromJson(json, typeof(T));
-        }
-
         /// <summary>
         /// Public fields that are not read-only, and fields marked SerializeField, under the
         /// field's own name; properties and other serializers' attributes are ignored.

@@ -172,11 +172,11 @@ namespace UnityEngine.UI
         public string text { get; set; } = "";
         public Graphic placeholder { get; set; }
         public ContentType contentType { get; set; }
-        public bool isFocused { get; private set; }
-
+        /// <summary>
+        /// Gives the field the keyboard focus; there is no keyboard here, the console types.
+        /// </summary>
         public void Select()
         {
-            isFocused = true;
         }
     }
 }

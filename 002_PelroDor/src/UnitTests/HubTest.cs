@@ -13,7 +13,6 @@ namespace PelroDor.UnitTests
     /// </summary>
     public abstract class HubTest
     {
-        protected const string TilePath = "MainInterface/Library/SignedIn/AppLauncher/Tile";
         private PlayerConsole console;
 
         [SetUp]

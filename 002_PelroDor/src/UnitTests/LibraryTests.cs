@@ -10,6 +10,8 @@ namespace PelroDor.UnitTests
 {
     public class LibraryTests : HubTest
     {
+        private const string TilePath = "MainInterface/Library/SignedIn/AppLauncher/Tile";
+
         private static string InstalledExecutable =>
             Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "Telbetra", "1", "TestApp.exe");
 
@@ -17,6 +19,14 @@ namespace PelroDor.UnitTests
             Singleton<ApplicationServiceProvider>.Instance.Storage.IsApplicationInstalled(id) && Interactable(TilePath + id);
 
         private static Animator TileAnimator(int id) => GameObject.Find(TilePath + id).GetComponent<Animator>();
+
+        private IEnumerator StartHubWithTestAppInstalled()
+        {
+            StartHub(TestEnvironment.TestAccount);
+            yield return Until(() => TileAnimator(1).LastTrigger == "update_available");
+            Do("click " + TilePath + "1");
+            yield return Until(() => Installed(1));
+        }
 
         [UnityTest]
         public IEnumerator TilesListLicensedApplicationsOnly()
@@ -47,6 +57,8 @@ namespace PelroDor.UnitTests
             StringAssert.Contains("<name>TestApp</name>", File.ReadAllText(Path.Combine(Application.dataPath, "appDB.xml")));
             Assert.IsTrue(File.Exists(Path.Combine(Application.dataPath, "Downloads", "1", "app.zip")));
             Assert.IsTrue(File.Exists(InstalledExecutable));
+            Assert.AreEqual("INSTALLING", TextAt(TilePath + "1/Progress/Action"));
+            StringAssert.EndsWith("%", TextAt(TilePath + "1/Progress/Percent"));
 
             Do("click " + TilePath + "1");
             Assert.AreEqual("Launching App", TextAt("Dialogues/Loading/Message"));
@@ -57,10 +69,7 @@ namespace PelroDor.UnitTests
         [UnityTest]
         public IEnumerator OptionsReinstallAndDelete()
         {
-            StartHub(TestEnvironment.TestAccount);
-            yield return Until(() => TileAnimator(1).LastTrigger == "update_available");
-            Do("click " + TilePath + "1");
-            yield return Until(() => Installed(1));
+            yield return StartHubWithTestAppInstalled();
 
             Do("click " + TilePath + "1/OptionsButton");
             yield return null;
@@ -78,10 +87,7 @@ namespace PelroDor.UnitTests
         [UnityTest]
         public IEnumerator MissingExecutableAsksToReinstall()
         {
-            StartHub(TestEnvironment.TestAccount);
-            yield return Until(() => TileAnimator(1).LastTrigger == "update_available");
-            Do("click " + TilePath + "1");
-            yield return Until(() => Installed(1));
+            yield return StartHubWithTestAppInstalled();
             File.Delete(InstalledExecutable);
 
             Do("click " + TilePath + "1");
