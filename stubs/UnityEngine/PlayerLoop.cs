@@ -122,6 +122,7 @@ namespace UnityEngine
             destroyQueue.Clear();
             Exceptions.Clear();
             QuitRequested = quitSent = false;
+            lastFrameTime = RealTime;
             Input.Reset();
         }
 

@@ -33,8 +33,10 @@ namespace PelroDor.UnitTests
         {
             Assert.IsNotEmpty(TestEnvironment.Post("SignUp", "{\"Email\":\"unlicensed@example.com\",\"Password\":\"pw\"}"));
             StartHub("unlicensed@example.com");
-            yield return Until(() => Singleton<ApplicationServiceProvider>.Instance.Updater.GetApplications().Length == 0 && Time.deltaTime > 0);
-            yield return null;
+            bool polled = false;
+            Singleton<ApplicationServiceProvider>.Instance.Updater.UpdatePollFinished += (s, e) => polled = true;
+            yield return Until(() => polled);
+            Assert.IsEmpty(Singleton<ApplicationServiceProvider>.Instance.Updater.GetApplications());
             Assert.AreEqual("", TextAt(TilePath + "1/Title"));
             Assert.AreEqual("disable", TileAnimator(1).LastTrigger);
 
