@@ -151,10 +151,6 @@ namespace PelroDor.API
                 using (var reader = new JsonTextReader(new StringReader(line)) { DateParseHandling = DateParseHandling.None })
                 {
                     request = JObject.Load(reader);
-                    if (reader.Read())
-                    {
-                        throw new JsonReaderException("More than one message on the line.");
-                    }
                 }
             }
             catch (JsonException)
@@ -239,8 +235,6 @@ namespace PelroDor.API
             public Client(TcpClient tcpClient)
             {
                 _tcpClient = tcpClient;
-                // A client that stops reading must not hold up the thread raising an event for long.
-                _tcpClient.SendTimeout = 2000;
                 Stream = tcpClient.GetStream();
             }
 
