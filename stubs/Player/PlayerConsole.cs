@@ -12,7 +12,7 @@ namespace Player
 {
     /// <summary>
     /// Runs console commands between frames: click, type, hover, unhover, key, show, wait, quit,
-    /// gaze, blink, gaze-device, switch and switch-device.
+    /// gaze, blink, gaze-device, switch, switch-device and focus.
     /// </summary>
     public class PlayerConsole
     {
@@ -89,6 +89,9 @@ namespace Player
                     break;
                 case "gaze-device":
                     GazeHost.Connected = OnOff(args[0]);
+                    break;
+                case "focus":
+                    PlayerLoop.SendFocus(OnOff(args[0]));
                     break;
                 case "switch":
                     Press(KeyCode.JoystickButton0);

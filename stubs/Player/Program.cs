@@ -26,7 +26,7 @@ namespace Player
                 console.Enqueue("quit");
             }) { IsBackground = true }.Start();
 
-            Console.WriteLine("PelroDor is running. Commands: click, type, hover, unhover, key, show, wait, quit, gaze, blink, gaze-device, switch, switch-device.");
+            Console.WriteLine("PelroDor is running. Commands: click, type, hover, unhover, key, show, wait, quit, gaze, blink, gaze-device, switch, switch-device, focus.");
             PlayerLoop.Run(console.BeforeFrame);
             Environment.Exit(0);
         }

@@ -127,6 +127,14 @@ namespace UnityEngine
         }
 
         /// <summary>
+        /// Tells every live component that the player window gained or lost focus.
+        /// </summary>
+        public static void SendFocus(bool focus)
+        {
+            Broadcast("OnApplicationFocus", focus);
+        }
+
+        /// <summary>
         /// Sends a message with arguments to every component of every live object.
         /// </summary>
         internal static void Broadcast(string message, params object[] args)

@@ -64,6 +64,8 @@ namespace PelroDor.UnitTests
 
             Do("click " + TilePath + "1");
             Assert.AreEqual("Launching App", TextAt("Dialogues/Loading/Message"));
+            Do("focus off");
+            Assert.AreEqual("Running External App\nPlease close it to return to PelroDor", TextAt("Dialogues/Loading/Message"));
             yield return Until(() => !Shown("Dialogues/Loading"));
             StringAssert.Contains("Telemetry: Application Quit", File.ReadAllText(Path.Combine(Application.dataPath, "log.txt")));
         }
