@@ -45,7 +45,15 @@ namespace UnityEngine
         {
             if (string.IsNullOrEmpty(json))
                 return null;
-            return JsonConvert.DeserializeObject(json, type, settings);
+            try
+            {
+                return JsonConvert.DeserializeObject(json, type, settings);
+            }
+            catch (JsonException e)
+            {
+                // Unity reports text that is not JSON as an ArgumentException.
+                throw new ArgumentException("JSON parse error: " + e.Message, e);
+            }
         }
 
         /// <summary>

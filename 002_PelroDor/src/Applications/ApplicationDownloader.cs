@@ -161,15 +161,16 @@ namespace PelroDor.Applications
                 try
                 {
                     File.WriteAllBytes(zipFileLocation, www.bytes);
+                    didWriteBytes = true;
                 }
                 catch (IOException e)
                 {
                     print(e.Message);
                     print("IOException caught while writing downloaded zip. Retrying...");
-                    continue;
                 }
 
-                didWriteBytes = true;
+                if (!didWriteBytes)
+                    yield return null;
             }
 
             Debug.Log("Download complete.");

@@ -53,9 +53,13 @@ namespace PelroDor.Applications
                     if (!installThread.IsAlive)
                     {
                         var currentInstall = installQueue.Dequeue();
-                        Debug.Log(string.Format("Finished installing {0}", currentInstall.appInfo.name));
-                        storage.AddApplication(currentInstall.appInfo);
-                        OnInstallationFinished(currentInstall.appInfo.id);
+                        // An extraction that failed is not recorded; the app can be installed again.
+                        if (finishedInstalling)
+                        {
+                            Debug.Log(string.Format("Finished installing {0}", currentInstall.appInfo.name));
+                            storage.AddApplication(currentInstall.appInfo);
+                            OnInstallationFinished(currentInstall.appInfo.id);
+                        }
                         currentState = InstallerState.Waiting;
                     }
                     else
@@ -113,6 +117,7 @@ namespace PelroDor.Applications
                     zipFile.ExtractProgress += ZipFile_ExtractProgress;
                     zipFile.ExtractAll(targetDirectory);
                 }
+                finishedInstalling = true;
             }
             catch(Exception e)
             {
@@ -130,6 +135,7 @@ namespace PelroDor.Applications
         {
             storage.DeleteApplication(appInfo.id);
             var installLocation = string.Format("{0}\\{1}", rootLocation, appInfo.id);
+            finishedInstalling = false;
             installThread = new Thread(() => ExtractZipFile(packageLocation, installLocation));
             installThread.Start();
         }

@@ -38,9 +38,6 @@ namespace PelroDor.Library {
             // Path is storageLocation, a backslash, then name plus ".exe", e.g. "C:\Apps" and
             // "Viewer" give "C:\Apps\Viewer.exe".
             var testString = appInfo.storageLocation + '\\' + appInfo.name + ".exe";
-            // Set before the checks, so later quit events report this app even if the launch did
-            // not happen.
-            _currentApplication = appInfo;
             if (!IO.File.Exists(testString)) {
                 UnityEngine.Debug.Log("File not found at " + testString);
                 return false;
@@ -51,6 +48,9 @@ namespace PelroDor.Library {
                 UnityEngine.Debug.Log("App already running");
                 return true;
             }
+            // Set only for a launch that goes ahead, so quit events report the running app.
+            _currentApplication = appInfo;
+            app?.Dispose();
             app = new Process();
 
             app.StartInfo.FileName = (testString);
@@ -66,8 +66,7 @@ namespace PelroDor.Library {
         }
 
         void OnAppClosed() {
-            // Uses the last requested app, which may differ from the running one if a launch
-            // attempt came in between.
+            // Uses the app of the last launch that went ahead, the one that has just closed.
             Telemetry.LogEvent(new ApplicationQuitEvent(_currentApplication.id.ToString(), _currentApplication.name, _currentApplication.version));
             HideLoadingScreen();
             AppClosed?.Invoke(this, new EventArgs());

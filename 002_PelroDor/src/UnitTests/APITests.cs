@@ -1,4 +1,8 @@
 using System.Collections;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using PelroDor.REST;
 using PelroDor.REST.Functions;
 using PelroDor.REST.Requests;
 using PelroDor.REST.Responses;
@@ -18,7 +22,7 @@ namespace PelroDor.UnitTests
             // Creating a GameObject first gives the scene an object so that Singleton can attach
             // the RESTService instance, as in every test here.
             var _ = new GameObject();
-            var restFunctions = Resources.Load<PelroDor.REST.RESTFunctionList>(@"Data\RESTFunctions\RESTFunctions");
+            var restFunctions = Resources.Load<PelroDor.REST.RESTFunctionList>("Data/RESTFunctions/RESTFunctions");
             var service = Singleton<RESTService>.Instance;
             service.Construct(restFunctions);
 
@@ -53,7 +57,7 @@ namespace PelroDor.UnitTests
         public IEnumerator GetLicensedApplicationsRequest()
         {
             var _ = new GameObject();
-            var restFunctions = Resources.Load<PelroDor.REST.RESTFunctionList>(@"Data\RESTFunctions\RESTFunctions");
+            var restFunctions = Resources.Load<PelroDor.REST.RESTFunctionList>("Data/RESTFunctions/RESTFunctions");
             var service = Singleton<RESTService>.Instance;
             service.Construct(restFunctions);
 
@@ -86,7 +90,7 @@ namespace PelroDor.UnitTests
         public IEnumerator GetHubReleaseInfoRequest()
         {
             var _ = new GameObject();
-            var restFunctions = Resources.Load<PelroDor.REST.RESTFunctionList>(@"Data\RESTFunctions\RESTFunctions");
+            var restFunctions = Resources.Load<PelroDor.REST.RESTFunctionList>("Data/RESTFunctions/RESTFunctions");
             var service = Singleton<RESTService>.Instance;
             service.Construct(restFunctions);
 
@@ -97,11 +101,11 @@ namespace PelroDor.UnitTests
 
             GetHubReleaseInfoREST.Invoke((boxedResponse) =>
             {
-                // A null response means the call failed, and then responseReceived is never set,
-                // so the test can hang here.
+                // The flag is set first, so a null response (a failed call) still ends the wait
+                // loop below.
+                responseReceived = true;
                 Assert.IsTrue(boxedResponse != null, "Response is null");
 
-                responseReceived = true;
                 var response = boxedResponse as GetHubReleaseInfoResponse;
 
                 Assert.IsTrue(response.URL != "", "URL string was empty");
@@ -117,13 +121,51 @@ namespace PelroDor.UnitTests
             }
         }
 
+        [UnityTest]
+        public IEnumerator ErrorPageAnswersNullAndTheRequestCanBeMadeAgain()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+            probe.Stop();
+            using (var errorPage = new HttpListener())
+            {
+                errorPage.Prefixes.Add(url);
+                errorPage.Start();
+                var _ = new GameObject();
+                Singleton<RESTService>.Instance.Construct(new RESTFunctionList { functions = new[] { new RESTFunctionList.FunctionData { name = "GetHubReleaseInfo", url = url } } });
+                yield return null;
+
+                for (int i = 0; i < 2; i++)
+                {
+                    bool responseReceived = false;
+                    GetHubReleaseInfoREST.Invoke(boxedResponse =>
+                    {
+                        responseReceived = true;
+                        Assert.IsNull(boxedResponse);
+                    });
+                    var context = errorPage.GetContextAsync();
+                    while (!context.IsCompleted)
+                    {
+                        yield return null;
+                    }
+                    context.Result.Response.StatusCode = 502;
+                    context.Result.Response.Close(Encoding.UTF8.GetBytes("<html><body>Bad Gateway</body></html>"), false);
+                    while (!responseReceived)
+                    {
+                        yield return null;
+                    }
+                }
+            }
+        }
+
         /// <summary>
         /// This method has no [UnityTest] attribute, so the test runner does not pick it up.
         /// </summary>
         public IEnumerator GetStoreListingsRequest()
         {
             var _ = new GameObject();
-            var restFunctions = Resources.Load<PelroDor.REST.RESTFunctionList>(@"Data\RESTFunctions\RESTFunctions");
+            var restFunctions = Resources.Load<PelroDor.REST.RESTFunctionList>("Data/RESTFunctions/RESTFunctions");
             var service = Singleton<RESTService>.Instance;
             service.Construct(restFunctions);
 
@@ -136,9 +178,8 @@ namespace PelroDor.UnitTests
 
             GetStoreListingsREST.Invoke(request, (boxedResponse) =>
              {
-                 Assert.IsTrue(boxedResponse != null, "Response is null");
-
                  responseReceived = true;
+                 Assert.IsTrue(boxedResponse != null, "Response is null");
              });
 
             while (!responseReceived)
@@ -153,7 +194,7 @@ namespace PelroDor.UnitTests
         public IEnumerator RefreshRequest()
         {
             var _ = new GameObject();
-            var restFunctions = Resources.Load<PelroDor.REST.RESTFunctionList>(@"Data\RESTFunctions\RESTFunctions");
+            var restFunctions = Resources.Load<PelroDor.REST.RESTFunctionList>("Data/RESTFunctions/RESTFunctions");
             var service = Singleton<RESTService>.Instance;
             service.Construct(restFunctions);
 
@@ -168,9 +209,9 @@ namespace PelroDor.UnitTests
 
             RefreshREST.Invoke(request, (boxedResponse) =>
             {
+                responseReceived = true;
                 Assert.IsTrue(boxedResponse != null, "Response is null");
 
-                responseReceived = true;
                 var response = boxedResponse as RefreshResponse;
 
                 Assert.IsTrue(response.success, "Request returned false");
@@ -188,7 +229,7 @@ namespace PelroDor.UnitTests
         public IEnumerator SubmitFeedbackRequest()
         {
             var _ = new GameObject();
-            var restFunctions = Resources.Load<PelroDor.REST.RESTFunctionList>(@"Data\RESTFunctions\RESTFunctions");
+            var restFunctions = Resources.Load<PelroDor.REST.RESTFunctionList>("Data/RESTFunctions/RESTFunctions");
             var service = Singleton<RESTService>.Instance;
             service.Construct(restFunctions);
 
@@ -210,9 +251,9 @@ namespace PelroDor.UnitTests
 
             SubmitFeedbackREST.Invoke(request, (boxedResponse) =>
              {
+                 responseReceived = true;
                  Assert.IsTrue(boxedResponse != null, "Response is null");
 
-                 responseReceived = true;
                  var response = boxedResponse as SubmitFeedbackResponse;
 
                  Assert.IsTrue(response.success, "Request returned false");

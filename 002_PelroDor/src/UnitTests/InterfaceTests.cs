@@ -126,7 +126,7 @@ namespace PelroDor.UnitTests
             Assert.IsTrue(Object.FindObjectOfType<GazePointer>().IsLocked);
         }
 
-        [UnityTest]
+        [UnityTest, Timeout(120000)]
         public IEnumerator TextReaderPagesByButtonAndArrowKey()
         {
             StartHub();
@@ -145,6 +145,10 @@ namespace PelroDor.UnitTests
             reader.Show("A short text");
             Assert.AreEqual("1/1", TextAt("Dialogues/TextReader/PageNumber"));
             Assert.AreEqual("A short text", TextAt("Dialogues/TextReader/Page"));
+
+            GameObject.Find("Dialogues/TextReader/Page").GetComponent<RectTransform>().rect = new Rect(0, 0, 0, 0);
+            reader.Show("Before layout");
+            Assert.AreEqual("1/1", TextAt("Dialogues/TextReader/PageNumber"));
             Do("click Dialogues/TextReader/CloseButton");
             Assert.IsFalse(Shown("Dialogues/TextReader"));
         }

@@ -56,6 +56,7 @@ namespace PelroDor.UnitTests
 
             RegistryKey registry = Registry.CurrentUser.OpenSubKey(runKey, writable);
             string data = registry.GetValue(appAutoLaunchRegistryValueName) as string;
+            registry.Close();
 
             // Auto-start counts as present only when the Run value matches the current executable
             // path exactly.

@@ -47,14 +47,20 @@ namespace PelroDor.UnitTests
             Assert.AreEqual("TestApp", TextAt(TilePath + "1/Title"));
         }
 
-        [UnityTest]
+        [UnityTest, Timeout(120000)]
         public IEnumerator InstallLaunchAndReturnFromAnApplication()
         {
             StartHub(TestEnvironment.TestAccount);
             yield return Until(() => TileAnimator(1).LastTrigger == "update_available");
             Do("hover " + TilePath + "1");
             Assert.IsTrue(Shown(TilePath + "1/InstallButton"));
-            Do("click " + TilePath + "1/InstallButton");
+            string package = Path.Combine(Directory.CreateDirectory(Path.Combine(Application.dataPath, "Downloads", "1")).FullName, "app.zip");
+            using (new FileStream(package, FileMode.Create, FileAccess.Write, FileShare.None))
+            {
+                Do("click " + TilePath + "1/InstallButton");
+                yield return new WaitForSecondsRealtime(1);
+                Assert.IsTrue(Singleton<ApplicationServiceProvider>.Instance.Downloader.IsDownloading(1));
+            }
             yield return Until(() => Installed(1));
             StringAssert.Contains("<name>TestApp</name>", File.ReadAllText(Path.Combine(Application.dataPath, "appDB.xml")));
             Assert.IsTrue(File.Exists(Path.Combine(Application.dataPath, "Downloads", "1", "app.zip")));
@@ -99,6 +105,19 @@ namespace PelroDor.UnitTests
             Do("click Dialogues/Confirmation/YesButton");
             Assert.IsFalse(Shown("Dialogues/Confirmation"));
             yield return Until(() => File.Exists(InstalledExecutable) && Installed(1));
+        }
+
+        [UnityTest]
+        public IEnumerator CorruptPackageIsNotRecordedAsInstalled()
+        {
+            StartHub(TestEnvironment.TestAccount);
+            yield return Until(() => TileAnimator(1).LastTrigger == "update_available");
+            var services = Singleton<ApplicationServiceProvider>.Instance;
+            services.Downloader.ApplicationFinishedDownloading += (s, e) => File.WriteAllText(e.ApplicationPackageLocation, "not a zip");
+            Do("click " + TilePath + "1");
+            yield return Until(() => !services.Downloader.IsDownloading(1) && !services.Installer.IsInstalling(1));
+            Assert.IsFalse(services.Storage.IsApplicationInstalled(1));
+            yield return Until(() => TileAnimator(1).LastTrigger == "update_available");
         }
 
         [UnityTest]

@@ -119,15 +119,15 @@ namespace PelroDor.Dialogues.TextReaderDialogue {
 
                 textGenerator.Populate(textSegment, settings);
 
-                // If nothing fits the rect, the visible count is 0, no text is removed and the
-                // loop does not advance.
+                // If nothing fits the rect, the visible count is 0 and paging stops with an empty
+                // page.
                 newPages.Add(textClone.Substring(0, textGenerator.characterCountVisible));
 
                 Debug.Log(string.Format("Character count visible: {0}", textGenerator.characterCountVisible));
 
                 textClone = textClone.Remove(0, textGenerator.characterCountVisible);
                 
-            } while (textClone.Length > 0);
+            } while (textClone.Length > 0 && textGenerator.characterCountVisible > 0);
 
             pages = newPages.ToArray();
 

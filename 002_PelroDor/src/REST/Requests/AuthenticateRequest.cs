@@ -1,13 +1,13 @@
 using Beebyte.Obfuscator;
 namespace PelroDor.REST.Requests {
     /// <summary>
-    /// Readonly fields are never set here and JsonUtility does not serialize them.
+    /// Body with the caller's token and username; field names become the JSON keys.
     /// </summary>
     [Skip]
     public class AuthenticateRequest {
 
-        public readonly string accessToken;
-        public readonly string username;
+        public string accessToken;
+        public string username;
 
     }
 }

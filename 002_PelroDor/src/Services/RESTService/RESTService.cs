@@ -63,15 +63,19 @@ namespace PelroDor.Services.RESTService {
             webRequest.SetRequestHeader("Content-Type", "application/json");
             yield return webRequest.SendWebRequest();
 
-            // Parsed before the error check; an empty or non-JSON body can throw here and skip the
-            // removal below.
-            object response = JsonUtility.FromJson(webRequest.downloadHandler.text, request.GetResponseDataType());
+            // Parsed before the error check; a body that is not JSON, such as an error page,
+            // leaves the response null.
+            object response = null;
+            try {
+                response = JsonUtility.FromJson(webRequest.downloadHandler.text, request.GetResponseDataType());
+            } catch (ArgumentException) {
+            }
 
             // Must run before the callback so the callback can issue the same request again.
             RemoveRequestInProgress(request);
 
-            // Only network errors give null; HTTP error codes still pass the parsed body to the
-            // callback.
+            // Network errors and bodies that are not JSON give null; HTTP error codes still pass the
+            // parsed body to the callback.
             if (webRequest.isNetworkError) {
                 callback(null);
                 webRequest.Dispose();
