@@ -38,9 +38,9 @@ namespace PelroDor.Feedback {
         }
 
         protected override void OnButtonPressed(object sender, EventArgs e) {
-            string tag = (sender as ButtonView).name;
+            string buttonName = (sender as ButtonView).name;
 
-            if (tag == "SubmitFeedbackButton") {
+            if (buttonName == "SubmitFeedbackButton") {
                 SubmitFeedback();
             }
         }

@@ -37,9 +37,9 @@ namespace PelroDor.Library {
         public bool LaunchApp(ApplicationInfo appInfo) {
             // Path is storageLocation, a backslash, then name plus ".exe", e.g. "C:\Apps" and
             // "Viewer" give "C:\Apps\Viewer.exe".
-            var testString = appInfo.storageLocation + '\\' + appInfo.name + ".exe";
-            if (!IO.File.Exists(testString)) {
-                UnityEngine.Debug.Log("File not found at " + testString);
+            var executablePath = appInfo.storageLocation + '\\' + appInfo.name + ".exe";
+            if (!IO.File.Exists(executablePath)) {
+                UnityEngine.Debug.Log("File not found at " + executablePath);
                 return false;
             }
             // Only one launched process is tracked at a time; a second request returns without
@@ -53,10 +53,10 @@ namespace PelroDor.Library {
             app?.Dispose();
             app = new Process();
 
-            app.StartInfo.FileName = (testString);
+            app.StartInfo.FileName = executablePath;
             // The working directory is the executable's own folder so the app can find files
             // stored beside it.
-            app.StartInfo.WorkingDirectory = IO.Path.GetDirectoryName(testString);
+            app.StartInfo.WorkingDirectory = IO.Path.GetDirectoryName(executablePath);
             app.Start();
             isRunning = true;
             // Raised only after Start succeeds; if Start throws, isRunning stays false and no

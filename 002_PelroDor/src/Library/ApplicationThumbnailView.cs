@@ -243,9 +243,9 @@ namespace PelroDor.Library {
         /// disconnects it.
         /// </summary>
         private void ButtonView_Pressed(object sender, EventArgs e) {
-            string tag = (sender as ButtonView).name;
+            string buttonName = (sender as ButtonView).name;
 
-            switch (tag) {
+            switch (buttonName) {
                 case "InstallButton":
                     DownloadButton_Pressed();
                     break;

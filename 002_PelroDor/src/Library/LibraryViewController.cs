@@ -82,9 +82,9 @@ namespace PelroDor.Library {
         }
 
         protected override void OnButtonPressed(object sender, EventArgs e) {
-            string tag = (sender as ButtonView).name;
+            string buttonName = (sender as ButtonView).name;
 
-            if(tag == "SignUpButton") {
+            if(buttonName == "SignUpButton") {
                 MainInterface.ShowLoginInterface();
             }
         }

@@ -19,9 +19,9 @@ namespace PelroDor.Dialogues.NotificationDialogue {
         }
 
         protected override void OnButtonPressed(object sender, EventArgs e) {
-            string tag = (sender as ButtonView).name;
+            string buttonName = (sender as ButtonView).name;
 
-            if(tag == "OKButton"){
+            if(buttonName == "OKButton"){
                 HandleOkay();
             }
         }

@@ -18,7 +18,7 @@ namespace PelroDor.Dialogues.TextReaderDialogue {
 
         private string text = "";
         private string[] pages = new string[0];
-        private int pageNumber;
+        private int pageIndex;
 
         private RectTransform textViewRectTransform;
 
@@ -26,7 +26,7 @@ namespace PelroDor.Dialogues.TextReaderDialogue {
 
         public int PageIndex {
             get {
-                return pageNumber;
+                return pageIndex;
             }
         }
 
@@ -56,23 +56,23 @@ namespace PelroDor.Dialogues.TextReaderDialogue {
         }
 
         /// <summary>
-        /// Stops at the last page; pageNumber stays within pages.
+        /// Stops at the last page; pageIndex stays within pages.
         /// </summary>
         public void NextPage() {
-            if (pageNumber + 1 >= pages.Length)
+            if (pageIndex + 1 >= pages.Length)
                 return;
 
-            pageNumber++;
+            pageIndex++;
 
             UpdateVisiblePage();
             NotifyPageInfoChanged();
         }
 
         public void PreviousPage() {
-            if (pageNumber - 1 < 0)
+            if (pageIndex - 1 < 0)
                 return;
 
-            pageNumber--;
+            pageIndex--;
 
             UpdateVisiblePage();
             NotifyPageInfoChanged();
@@ -91,16 +91,16 @@ namespace PelroDor.Dialogues.TextReaderDialogue {
         }
 
         private void UpdateTextView() {
-            pageNumber = 0;
+            pageIndex = 0;
             GeneratePages();
             UpdateVisiblePage();
         }
 
         /// <summary>
-        /// Needs pageNumber to be a valid index; new text starts again at the first page.
+        /// Needs pageIndex to be a valid index; new text starts again at the first page.
         /// </summary>
         private void UpdateVisiblePage() {
-            textView.text = pages[pageNumber];
+            textView.text = pages[pageIndex];
         }
 
         /// <summary>
