@@ -115,7 +115,7 @@ namespace PelroDor.Accounts
         /// </summary>
         public bool IsRefreshRequired()
         {
-            bool requiresRefresh = currentUser.AccessTokenExpiry < (DateTime.Now);
+            bool requiresRefresh = currentUser.AccessTokenExpiry < DateTime.Now;
             if (requiresRefresh)
             {
                 Debug.Log("Token has expired");
@@ -172,7 +172,7 @@ namespace PelroDor.Accounts
             currentUser.AccessToken = response.accessToken;
             // Renews one minute early. For example, expiresIn 3600 means a refresh is due after
             // 3540 seconds.
-            currentUser.AccessTokenExpiry = (DateTime.Now.AddSeconds(response.expiresIn - 60));          
+            currentUser.AccessTokenExpiry = DateTime.Now.AddSeconds(response.expiresIn - 60);          
             currentUser.IDToken = response.idToken;
             currentUser.SaveUser(UserDataLocation);
         }
@@ -188,7 +188,7 @@ namespace PelroDor.Accounts
                 currentUser.AccessToken = response.accessToken;
                 currentUser.RefreshToken = response.refreshToken;
                 currentUser.IDToken = response.idToken;
-                currentUser.AccessTokenExpiry = (DateTime.Now.AddSeconds(response.expiration - 60));
+                currentUser.AccessTokenExpiry = DateTime.Now.AddSeconds(response.expiration - 60);
                 // The state is raised before the save, so listeners see SignedIn before the file
                 // is written.
                 SetUserState(UserState.SignedIn);

@@ -128,7 +128,7 @@ namespace PelroDor.Applications
         private void ZipFile_ExtractProgress(object sender, ExtractProgressEventArgs e)
         {
             if(e.EntriesTotal != 0)
-                currentProgress = (float)((double)e.EntriesExtracted / (double)e.EntriesTotal) * 100;
+                currentProgress = (float)((double)e.EntriesExtracted / e.EntriesTotal) * 100;
         }
 
         private void InstallApplication(string packageLocation, ApplicationInfo appInfo)
