@@ -25,7 +25,7 @@ namespace PelroDor.Feedback {
         public Text FailureLabel;
 
         private GameObject mainInterface;
-        private AccountManagement accountService;
+        private AccountManagement accounts;
 
         /// <summary>
         /// Looks up services here, then hides itself until shown.
@@ -33,7 +33,7 @@ namespace PelroDor.Feedback {
         protected override void Start() {
             base.Start();
             mainInterface = GameObject.FindGameObjectWithTag("MainInterface");
-            accountService = Singleton<AccountService>.Instance.Accounts;
+            accounts = Singleton<AccountService>.Instance.Accounts;
             gameObject.SetActive(false);
         }
 
@@ -68,10 +68,10 @@ namespace PelroDor.Feedback {
         /// </summary>
         private void SubmitFeedback() {
             SubmitFeedbackREST.Invoke(new SubmitFeedbackRequest {
-                accessToken = accountService.GetAccessToken(),
+                accessToken = accounts.GetAccessToken(),
                 feedbackSubject = TitleField.Text,
                 feedbackBody = DescriptionField.Text,
-                username = accountService.GetUsername()
+                username = accounts.GetUsername()
             }, OnSubmitFeedbackResponseReceived);
 
             Singleton<UIServices>.Instance.LoadingDialogue.Show("Submitting Feedback");
